@@ -1,0 +1,1 @@
+using UnityEngine.Events;using UnityEngine;public class lvlstartcalls:MonoBehaviour{public UnityEvent calls;bool done;public float counter = 0.8f;void Start(){counter = 0.8f;}void OnEnable(){counter = 0.8f;}void Update(){if(!done && counter >= 0.0f){if(calls != null){calls.Invoke();}done = true;}}}

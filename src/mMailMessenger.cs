@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class mMailMessenger : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	public void SendEmail () {
+		
+		string email = "feedback@studio.example";
+		string subject = MyEscapeURL("FEEDBACK/SUGGESTION - West Bounty Hunter Redemption : Western Gunfighter");
+		string body = MyEscapeURL("Please Enter your message here" + "\n\n\n\n________\n\nPlease Do Not Modify This\n\nModel: " + SystemInfo.deviceModel + "\n\nOS: " + SystemInfo.operatingSystem + "\n\n________");
+		Application.OpenURL("mailto:" + email + "?subject=" + subject + "&body=" + body);
+		
+	}
+	
+	
+	string MyEscapeURL (string url)
+	{
+		return WWW.EscapeURL(url).Replace("+","%20");
+	}
+}
