@@ -2,7 +2,6 @@ using UnityEngine;
 using HeistGame;
 using mManagers;
 using GameAnalyticsSDK;
-using Soomla;
 using UnityEngine.UI;
 using DRAVOLIN.Managers;
 

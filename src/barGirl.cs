@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
 using System.IO.IsolatedStorage;
 using UnityStandardAssets.CrossPlatformInput;

@@ -1,6 +1,5 @@
 using CoverShooter;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 public class enabler : MonoBehaviour

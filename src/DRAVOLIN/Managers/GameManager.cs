@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using DialogueSystem;
 using UnityEngine.Events;
 using GameAnalyticsSDK;
 
