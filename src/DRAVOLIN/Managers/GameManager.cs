@@ -55,6 +55,10 @@ namespace DRAVOLIN.Managers
 
         public void HideControlls()
         {
+            if (PlayerControls != null)
+            {
+                PlayerControls.SetActive(false);
+            }
         }
 
         public void ShowControlls()
@@ -122,6 +126,9 @@ namespace DRAVOLIN.Managers
         {
             if (Input.GetKeyUp(KeyCode.Escape))
             {
+                // The back key pauses a mission in play, as the pause button does.
+                if (GameConstants.isGameStarted && !GameConstants.isGameOver)
+                    Pause();
             }
         }
 
@@ -188,6 +195,8 @@ namespace DRAVOLIN.Managers
         }
         IEnumerator LevelFailedCo(float wait, FailReason reason)
         {
+            if(HeistGame.PlayerStatsManager.instance!=null)
+                HeistGame.PlayerStatsManager.instance.playerStats.heistFails += 1;
             HideControlls();
             ClearCanvas();
             // WaitForSeconds counts scaled time, so this delay needs a nonzero timeScale. Time is
@@ -300,8 +309,13 @@ namespace DRAVOLIN.Managers
             if (GameConstants.isGameOver)
                 return;
 
-            if(HeistGame.PlayerStatsManager.instance!=null)
-                HeistGame.PlayerStatsManager.instance.playerStats.heistFails += 1;
+            // The revive is offered once per mission. Refusing it, or a death after a revive,
+            // goes on to the fail dialog.
+            if (!revived)
+            {
+                StartCoroutine(waitCo(WaitBeforeLF));
+                return;
+            }
             GameConstants.isGameOver = true;
             StartCoroutine(LevelFailedCo(WaitBeforeLF, DefaultFailReason));
         }
