@@ -123,12 +123,17 @@ public class MissionTests : SceneTest
         Assert.True(gm.LevelFailDLG.activeSelf);
     }
 
-    [Fact]
-    public void RevivedPlayer_CanStillCompleteTheMission()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void RevivedPlayer_CanStillCompleteTheMission(bool fromTheFailDialog)
     {
         var gm = Playing().manager;
         gm.LevelFailed();
         Run(2.1f);
+        if (fromTheFailDialog)
+            gm.DontRevive();
+        Host.RunFrame(Frame);
         gm.ShowRewaredVideo();
         gm.LevelCompleted();
         Run(2.1f);

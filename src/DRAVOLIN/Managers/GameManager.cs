@@ -273,8 +273,10 @@ namespace DRAVOLIN.Managers
             // would not fire while frozen.
             Time.timeScale = 1;
             revived = true;
-            // Clearing this lets LevelFailed get past its first guard again on a later death.
+            // Clearing these lets LevelFailed get past its guards again on a later death, and
+            // LevelCompleted run, also after a revive from the fail dialog.
             executed = false;
+            GameConstants.isGameOver = false;
             playerGo.GetComponent<CoverShooter.CharacterHealth>().Health = 100;
             playerGo.GetComponent<CoverShooter.CharacterHealth>().MaxHealth = 100;
             playerGo.GetComponent<CoverShooter.CharacterMotor>().IsAlive = true;
