@@ -122,6 +122,11 @@ public class ContainerTests : SceneTest
         Assert.Same(container.soundLocked, container.GetComponent<AudioSource>().oneShots.Single());
         Assert.True(player.activeSelf);
         Assert.True(container.gameObject.activeSelf);
+        Assert.True(ui.activeSelf);
+
+        container.lockObj = null;
+        Press();
+        Assert.True(ui.activeSelf);
     }
 
     [Fact]

@@ -283,8 +283,8 @@ namespace LHToolkit
 
         public void Activate()
         {
-            // Hides the UI and fires openCalls before the lock state is known, so failed attempts
-            // also hide the UI.
+            // Hides the UI and fires openCalls before the lock state is known. An attempt that
+            // can't unlock shows the UI again.
             disableUI();
             if (this.locked)
             {
@@ -331,6 +331,7 @@ namespace LHToolkit
                             print("You don't have any " + this.requiredTool);
                             this.activatorDetected = true;
                             base.GetComponent<AudioSource>().PlayOneShot(this.soundLocked);
+                            enableUI();
                         }
                     }
                 }
@@ -339,6 +340,7 @@ namespace LHToolkit
                     // A locked container with no lockObj can never be opened through Activate.
                     print("This container can't be unlocked");
                     base.GetComponent<AudioSource>().PlayOneShot(this.soundLocked);
+                    enableUI();
                 }
             }
             else
@@ -358,8 +360,8 @@ namespace LHToolkit
 
                 foreach (ActivateFunctions functionCall in this.activateFunctions)
                 {
-                    // Entries without a receiver are skipped.
-                    if (functionCall.Reciever && functionCall.FunctionName != null)
+                    // Entries need both a receiver and a method name.
+                    if (functionCall.Reciever && !string.IsNullOrEmpty(functionCall.FunctionName))
                     {
                         functionCall.Reciever.SendMessage(functionCall.FunctionName);
                     }
