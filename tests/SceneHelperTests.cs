@@ -93,12 +93,19 @@ public class SceneHelperTests : SceneTest
     }
 
     [Fact]
-    public void LevelStartCalls_AreRaisedOnce()
+    public void LevelStartCalls_AreRaisedOnce_AfterTheDelay_OnEachEnable()
     {
         var calls = new GameObject("LevelStart").AddComponent<lvlstartcalls>();
         int raised = 0;
         calls.calls.AddListener(() => raised++);
         Host.RunFrames(3, Frame);
+        Assert.Equal(0, raised);
+        Run(1);
         Assert.Equal(1, raised);
+
+        calls.gameObject.SetActive(false);
+        calls.gameObject.SetActive(true);
+        Run(1);
+        Assert.Equal(2, raised);
     }
 }
