@@ -153,7 +153,7 @@ public class InGameObjectiveManager : MonoBehaviour {
 		}
 
 
-		if (PlayerStatsManager.instance.playerStats.starEarnedPerLevel[GameConstants.LEVELNO] < starsEarned)
+		if (PlayerStatsManager.instance != null && PlayerStatsManager.instance.playerStats.starEarnedPerLevel[GameConstants.LEVELNO] < starsEarned)
 		{
 			PlayerStatsManager.instance.playerStats.starEarnedPerLevel[GameConstants.LEVELNO] = starsEarned;
 			PlayerStatsManager.instance.SaveDBData();
@@ -200,6 +200,12 @@ public class InGameObjectiveManager : MonoBehaviour {
 			}
 			break;
 		case 5://levelNo is ZERO BASED: this is the new structure of the levels
+			if (mManagers.mHeadshotManager.headCount >= 5)
+			{
+				levelFailFields.obj3Tick.SetActive(true);
+			}
+			break;
+		case 6://levelNo is ZERO BASED: this is the new structure of the levels
 			if (mManagers.mHeadshotManager.headCount >= 5)
 			{
 				levelFailFields.obj3Tick.SetActive(true);
