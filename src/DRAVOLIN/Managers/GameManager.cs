@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using GameAnalyticsSDK;
@@ -142,9 +141,6 @@ namespace DRAVOLIN.Managers
             instance = this;
             revived = false;
             onStart.Invoke();
-            if(GameConstants.LEVELNO == 0)
-            {
-            }
             GamePlaySound = GetComponent<AudioSource>();
             HideControlls();
             ClearCanvas();
@@ -185,7 +181,7 @@ namespace DRAVOLIN.Managers
             }
             ShowControlls();
         }
-        IEnumerator waitCo(float wait)
+        IEnumerator ReviveOfferCo(float wait)
         {
             yield return new WaitForSeconds(wait);
             // The revive offer appears after the delay, then the game freezes behind it.
@@ -315,7 +311,7 @@ namespace DRAVOLIN.Managers
             // goes on to the fail dialog.
             if (!revived)
             {
-                StartCoroutine(waitCo(WaitBeforeLF));
+                StartCoroutine(ReviveOfferCo(WaitBeforeLF));
                 return;
             }
             GameConstants.isGameOver = true;
@@ -365,7 +361,6 @@ namespace DRAVOLIN.Managers
                 // This runs after LevelCompleteDLG, and before anything sets timeScale to 0, so
                 // the scaled wait still elapses before the rating prompt.
                 yield return new WaitForSeconds(wait);
-                wait = 1.5f;
                 RateUSDLG.SetActive(true);
 
             }
@@ -587,7 +582,6 @@ namespace DRAVOLIN.Managers
                     break;
                 case FadeType.Auto:
 
-                    float tempDuration = duration/10;
                     // Auto only runs the fade-out, at the same duration.
                     yield return StartCoroutine(FadeInRoutine(duration, FadeType.Out));
 
