@@ -53,7 +53,7 @@ namespace LHToolkit
         public bool isSafe;
         public GameObject[] UI;
         public bool ispanel;
-        private Collider[] pk;
+        private Collider[] nearbyColliders;
 
         /// <summary>
         /// The activator is looked up by tag only once, here. OnTriggerEnter/Exit read
@@ -227,13 +227,13 @@ namespace LHToolkit
                     {
                         // Centres the icon on screen. For example, a 64x64 icon on 1920x1080 is
                         // drawn at (928, 508).
-                        GUI.DrawTexture(new Rect((((float)Screen.width) * 0.5f) - (((float)this.lockedIcon.width) * 0.5f), (((float)Screen.height) * 0.5f) - (((float)this.lockedIcon.height) * 0.5f), ((float)this.lockedIcon.width), ((float)this.lockedIcon.height)), this.lockedIcon);
+                        GUI.DrawTexture(new Rect((Screen.width * 0.5f) - (this.lockedIcon.width * 0.5f), (Screen.height * 0.5f) - (this.lockedIcon.height * 0.5f), this.lockedIcon.width, this.lockedIcon.height), this.lockedIcon);
                     }
                     if (this.lockedCaption != string.Empty)
                     {
                         // The caption is centred and the prompt sits one captionHeight below it.
                         // With 300x100 on 1920x1080, they go at (810, 490) and (810, 590).
-                        GUI.Label(new Rect((((float)Screen.width) * 0.5f) - (this.captionWidth * 0.5f), (((float)Screen.height) * 0.5f) - (this.captionHeight * 0.5f), this.captionWidth, this.captionHeight), this.lockedCaption);
+                        GUI.Label(new Rect((Screen.width * 0.5f) - (this.captionWidth * 0.5f), (Screen.height * 0.5f) - (this.captionHeight * 0.5f), this.captionWidth, this.captionHeight), this.lockedCaption);
                     }
                     // This runs on every GUI event. Each time it also writes the tool's inventory
                     // slot onto the lock.
@@ -241,27 +241,27 @@ namespace LHToolkit
                     {
                         if (!(string.IsNullOrEmpty(this.activateButton) || !this.lockObj))
                         {
-                            GUI.Label(new Rect((((float)Screen.width) * 0.5f) - (this.captionWidth * 0.5f), (((float)Screen.height) * 0.5f) + (this.captionHeight * 0.5f), this.captionWidth, this.captionHeight), "Press " + this.activateButton + " to unlock");
+                            GUI.Label(new Rect((Screen.width * 0.5f) - (this.captionWidth * 0.5f), (Screen.height * 0.5f) + (this.captionHeight * 0.5f), this.captionWidth, this.captionHeight), "Press " + this.activateButton + " to unlock");
                         }
                     }
                     else if (!string.IsNullOrEmpty(this.activateButton) && this.lockObj)
                     {
-                        GUI.Label(new Rect((((float)Screen.width) * 0.5f) - (this.captionWidth * 0.5f), (((float)Screen.height) * 0.5f) + (this.captionHeight * 0.5f), this.captionWidth, this.captionHeight), "You don't have " + this.requiredTool);
+                        GUI.Label(new Rect((Screen.width * 0.5f) - (this.captionWidth * 0.5f), (Screen.height * 0.5f) + (this.captionHeight * 0.5f), this.captionWidth, this.captionHeight), "You don't have " + this.requiredTool);
                     }
                 }
                 else
                 {
                     if (this.unlockedIcon)
                     {
-                        GUI.DrawTexture(new Rect((((float)Screen.width) * 0.5f) - (((float)this.unlockedIcon.width) * 0.5f), (((float)Screen.height) * 0.5f) - (((float)this.unlockedIcon.height) * 0.5f), ((float)this.unlockedIcon.width), ((float)this.unlockedIcon.height)), this.unlockedIcon);
+                        GUI.DrawTexture(new Rect((Screen.width * 0.5f) - (this.unlockedIcon.width * 0.5f), (Screen.height * 0.5f) - (this.unlockedIcon.height * 0.5f), this.unlockedIcon.width, this.unlockedIcon.height), this.unlockedIcon);
                     }
                     if (this.unlockedCaption != string.Empty)
                     {
-                        GUI.Label(new Rect((((float)Screen.width) * 0.5f) - (this.captionWidth * 0.5f), (((float)Screen.height) * 0.5f) - (this.captionHeight * 0.5f), this.captionWidth, this.captionHeight), this.unlockedCaption);
+                        GUI.Label(new Rect((Screen.width * 0.5f) - (this.captionWidth * 0.5f), (Screen.height * 0.5f) - (this.captionHeight * 0.5f), this.captionWidth, this.captionHeight), this.unlockedCaption);
                     }
                     if (!(this.activateButton == string.Empty || !this.lockObj))
                     {
-                        GUI.Label(new Rect((((float)Screen.width) * 0.5f) - (this.captionWidth * 0.5f), (((float)Screen.height) * 0.5f) + (this.captionHeight * 0.5f), this.captionWidth, this.captionHeight), "Press " + this.activateButton + " to open");
+                        GUI.Label(new Rect((Screen.width * 0.5f) - (this.captionWidth * 0.5f), (Screen.height * 0.5f) + (this.captionHeight * 0.5f), this.captionWidth, this.captionHeight), "Press " + this.activateButton + " to open");
                     }
                 }
             }
@@ -299,26 +299,26 @@ namespace LHToolkit
                         {
                             // The puzzle spawns at the activator's position. Only the first
                             // matching lock type receives lockParent and activator.
-                            Transform transform = GameObject.Instantiate<Transform>(this.lockObj, this.activator.transform.position, Quaternion.identity);
-                            if (transform.GetComponent<LHLock>())
+                            Transform spawnedLock = GameObject.Instantiate<Transform>(this.lockObj, this.activator.transform.position, Quaternion.identity);
+                            if (spawnedLock.GetComponent<LHLock>())
                             {
-                                transform.GetComponent<LHLock>().lockParent = base.transform;
-                                transform.GetComponent<LHLock>().activator = this.activator;
+                                spawnedLock.GetComponent<LHLock>().lockParent = base.transform;
+                                spawnedLock.GetComponent<LHLock>().activator = this.activator;
                             }
-                            else if (transform.GetComponent<LHSafeLock>())
+                            else if (spawnedLock.GetComponent<LHSafeLock>())
                             {
-                                transform.GetComponent<LHSafeLock>().lockParent = base.transform;
-                                transform.GetComponent<LHSafeLock>().activator = this.activator;
+                                spawnedLock.GetComponent<LHSafeLock>().lockParent = base.transform;
+                                spawnedLock.GetComponent<LHSafeLock>().activator = this.activator;
                             }
-                            else if (transform.GetComponent<LHBombLock>())
+                            else if (spawnedLock.GetComponent<LHBombLock>())
                             {
-                                transform.GetComponent<LHBombLock>().lockParent = base.transform;
-                                transform.GetComponent<LHBombLock>().activator = this.activator;
+                                spawnedLock.GetComponent<LHBombLock>().lockParent = base.transform;
+                                spawnedLock.GetComponent<LHBombLock>().activator = this.activator;
                             }
-                            else if (transform.GetComponent<LHPanelLock>())
+                            else if (spawnedLock.GetComponent<LHPanelLock>())
                             {
-                                transform.GetComponent<LHPanelLock>().lockParent = base.transform;
-                                transform.GetComponent<LHPanelLock>().activator = this.activator;
+                                spawnedLock.GetComponent<LHPanelLock>().lockParent = base.transform;
+                                spawnedLock.GetComponent<LHPanelLock>().activator = this.activator;
                             }
                             // References are handed over first because FindGameObjectWithTag does
                             // not return inactive objects. Deactivating this object also stops its
@@ -382,16 +382,15 @@ namespace LHToolkit
                 if (ispanel)
                 {
                     // Panels disable every collider within 6 units, including this object's own.
-                    // The result is kept in pk so enableUI re-enables exactly the same set. A
-                    // second call while hidden does not replace pk.
-                    pk = Physics.OverlapSphere(transform.position, 6f);
-                    if (pk != null)
+                    // The result is kept in nearbyColliders so enableUI re-enables exactly the
+                    // same set. A second call while hidden does not replace nearbyColliders.
+                    nearbyColliders = Physics.OverlapSphere(transform.position, 6f);
+                    if (nearbyColliders != null)
                     {
-                        foreach (var col in pk)
+                        foreach (var col in nearbyColliders)
                         {
                             col.enabled = false;
-                            var debugstring = "col disabled";
-                            Debug.Log(debugstring);
+                            Debug.Log("col disabled");
                         }
                     }
                 }
@@ -399,10 +398,10 @@ namespace LHToolkit
                 UIgone = true;
                 if (UI != null)
                 {
-                    foreach (var ii in UI)
+                    foreach (var uiObject in UI)
                     {
                         // Every UI entry must be assigned.
-                        ii.SetActive(false);
+                        uiObject.SetActive(false);
                     }
                 }
             }
@@ -420,22 +419,21 @@ namespace LHToolkit
             {
                 if (ispanel)
                 {
-                    if (pk != null)
+                    if (nearbyColliders != null)
                     {
-                        foreach (var col in pk)
+                        foreach (var col in nearbyColliders)
                         {
                             col.enabled = true;
-                            var debugstring = "col enabled";
-                            Debug.Log(debugstring);
+                            Debug.Log("col enabled");
                         }
                     }
                 }
                 UIgone = false;
                 if (UI != null)
                 {
-                    foreach (var ii in UI)
+                    foreach (var uiObject in UI)
                     {
-                        ii.SetActive(true);
+                        uiObject.SetActive(true);
                     }
                 }
             }
@@ -447,19 +445,19 @@ namespace LHToolkit
         /// </summary>
         public bool CheckRequiredTool()
         {
-            bool flag = false;
+            bool hasTool = false;
             if (this.requiredTool != string.Empty)
             {
                 if (this.lockObj)
                 {
-                    LHInventory component = this.activator.GetComponent<LHInventory>();
-                    for (int i = 0; i < component.inventory.Length; i++)
+                    LHInventory activatorInventory = this.activator.GetComponent<LHInventory>();
+                    for (int i = 0; i < activatorInventory.inventory.Length; i++)
                     {
                         // There is no break, so when several slots match, the last matching slot
                         // index is recorded.
-                        if ((component.inventory[i].tool == this.requiredTool) && (component.inventory[i].count > 0))
+                        if ((activatorInventory.inventory[i].tool == this.requiredTool) && (activatorInventory.inventory[i].count > 0))
                         {
-                            flag = true;
+                            hasTool = true;
                             if (this.lockObj.GetComponent<LHLock>())
                             {
                                 // LHLock and LHPanelLock keep the index in a static field. The
@@ -481,7 +479,7 @@ namespace LHToolkit
                         }
                     }
                 }
-                return flag;
+                return hasTool;
             }
             return true;
         }
