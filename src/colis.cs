@@ -54,11 +54,11 @@ public class colis : MonoBehaviour {
 
     public void ReEnable()
     {
-        // Started by name, so renaming abc breaks this call without a compile error.
-        StartCoroutine("abc");
+        // Started by name, so renaming ReEnableRoutine breaks this call without a compile error.
+        StartCoroutine("ReEnableRoutine");
     }
 
-    IEnumerator abc()
+    IEnumerator ReEnableRoutine()
     {
         RemoveCol();
         yield return new WaitForSeconds(3f);
